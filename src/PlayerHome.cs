@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class PlayerHome : MonoBehaviour
+{
+    bool    _FoundKey;
+
+    private void    OnCollisionEnter (Collision collision)
+    {
+        if (!GameManager.IsPlaying)
+            return;
+
+        if (GameManager.FoundKey)
+        {
+            GameManager.HasWonGame = true;
+            return;
+        }
+
+        // Touching home without the key reveals the first child and the key.
+        transform.GetChild (0).gameObject.SetActive (true);
+        GameManager.IsKeyVisible = true;
+        return;
+    }
+}
