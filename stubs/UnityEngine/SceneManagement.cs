@@ -1,0 +1,19 @@
+// Stand-in for scene loading: a scene is the code that creates its objects.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement;
+
+public static class SceneManager
+{
+    public static readonly List<Action> scenes = new();
+    public static List<GameObject> objects = new();
+
+    // Drops the loaded scene, runs scene index's code and sends Awake to its objects.
+    public static void LoadScene(int index)
+    {
+        objects = new();
+        scenes[index]();
+        Engine.Broadcast("Awake");
+    }
+}
