@@ -30,14 +30,14 @@ public static class Program
             for (int i = 0; i < frames; i++)
                 Engine.Frame();
             string place = GameManager.FoundKey ? "carried" : Shown("Key") ? Place("Key") : "hidden";
-            int enemies = SceneManager.objects.Count(o => o.activeSelf && o.CompareTag("Enemy"));
-            Console.WriteLine($"{Time.time:F2}s player {Place("Player")} home {Place("Home")} key {place} enemies {enemies}"
+            Console.WriteLine($"{Time.time:F2}s player {Place("Player")} home {Place("Home")} key {place} enemies {ActiveEnemies.Length}"
                 + (Shown(WinText) ? " " + WinText : "") + (Shown(LostText) ? " " + LostText : ""));
         }
     }
 
     public static GameObject Find(string name) => SceneManager.objects.First(o => o.name == name);
     public static bool Shown(string name) => Find(name).activeSelf;
+    public static GameObject[] ActiveEnemies => SceneManager.objects.Where(o => o.activeSelf && o.CompareTag("Enemy")).ToArray();
 
     static string Place(string name) => $"({Find(name).transform.position.x:F1}, {Find(name).transform.position.y:F1})";
 

@@ -28,7 +28,6 @@ public class GameTests
     }
 
     static Transform Player => Find("Player").transform;
-    static GameObject[] ActiveEnemies => SceneManager.objects.Where(o => o.activeSelf && o.CompareTag("Enemy")).ToArray();
     static void MoveTo(string name) { Player.position = Find(name).transform.position; Engine.Frame(); }
     static void Press(KeyCode key) { Input.keysDown.Add(key); Engine.Frame(); }
 

@@ -5,14 +5,14 @@ public class NavMeshAgent : Component
 {
     public float speed;
     public bool isStopped;
-    Vector3? destination;
+    Vector3 destination;
 
     public void SetDestination(Vector3 target) => destination = target;
 
     internal void Walk()
     {
-        float distance = destination is Vector3 target ? Vector3.Distance(target, transform.position) : 0;
+        float distance = Vector3.Distance(destination, transform.position);
         if (!isStopped && distance > 0)
-            transform.position += (destination.Value - transform.position) * (System.Math.Min(speed * Time.deltaTime, distance) / distance);
+            transform.position += (destination - transform.position) * (System.Math.Min(speed * Time.deltaTime, distance) / distance);
     }
 }

@@ -9,7 +9,6 @@ public static class SceneManager
     public static readonly List<Action> scenes = new();
     public static List<GameObject> objects = new();
 
-    // Drops the loaded scene, runs scene index's code and sends Awake to its objects.
     public static void LoadScene(int index)
     {
         objects = new();
