@@ -23,9 +23,10 @@ public class EnemeyController : MonoBehaviour
             return;
         }
         // An enemy that has stayed off every camera for more than ten seconds returns to the pool.
-        // Zero means it is visible now.
+        // Zero means it is visible now or unseen since it spawned.
         if (!isVisible && becameInvisibleTime > 0 && becameInvisibleTime + 10 < Time.time)
         {
+            becameInvisibleTime = 0;
             GameManager.DisableEnemy(this);
             return;
         }

@@ -88,11 +88,13 @@ public class GameTests
         Player.position = new Vector3(4, 4, 0);
         Engine.Frame();
         var seen = ActiveEnemies;
-        Player.position = new Vector3(-9, -9, 0);
+        Player.position = new Vector3(-99, -99, 0);
         Run(9.8f);
         Assert.Equal(seen, seen.Intersect(ActiveEnemies));
         Run(0.4f);
         Assert.Empty(seen.Intersect(ActiveEnemies));
+        Run(36);
+        Assert.NotEmpty(seen.Intersect(ActiveEnemies));
     }
 
     [Fact]
