@@ -6,7 +6,7 @@ public class PlayerHome : MonoBehaviour
 
     private void    OnCollisionEnter (Collision collision)
     {
-        if (!GameManager.IsPlaying)
+        if (!GameManager.IsPlaying || collision.gameObject != GameManager.PlayerController.gameObject)
             return;
 
         if (GameManager.FoundKey)
