@@ -31,7 +31,7 @@ public class PlayerController : MonoBehaviour
 
                 // A short ray in the move direction blocks the step if it hits anything on
                 // otherLayers.
-                hitInfo = Physics2D.Raycast (this.transform.position, dir, rasyDistance, (int) otherLayers);
+                hitInfo = Physics2D.Raycast (this.transform.position, dir, rasyDistance, otherLayers);
 
                 // Movement scales with frame time and keeps z at -1. With speed 2 and full input,
                 // the player moves 2 units per second on that axis.

@@ -114,7 +114,7 @@ public struct Vector3
 }
 
 public struct Quaternion { public static Quaternion identity => default; }
-public struct LayerMask { public int value; public static explicit operator int(LayerMask mask) => mask.value; }
+public struct LayerMask { public int value; public static implicit operator int(LayerMask mask) => mask.value; }
 public struct RaycastHit2D { internal bool hit; public static implicit operator bool(RaycastHit2D hit) => hit.hit; }
 
 public static class Physics2D
